@@ -19,9 +19,10 @@ namespace Burn
         private const int E_MOREDATA = unchecked((int)0x800700EA);
 
         private readonly bool _installed;
+        private readonly PackageState _packageState;
+        private readonly FeatureState _featureState;
         private readonly Dictionary<string, string[]> _features = new Dictionary<string, string[]>();
-        private readonly Dictionary<string, RequestState> _plannedPackages = new Dictionary<string, RequestState>();
-        private readonly Dictionary<string, FeatureState> _plannedFeatures = new Dictionary<string, FeatureState>();
+        private readonly Dictionary<string, ActionState> _plannedActions = new Dictionary<string, ActionState>();
         private readonly Dictionary<string, string> _strings = new Dictionary<string, string>();
         private readonly Dictionary<string, long> _numerics = new Dictionary<string, long>();
         private readonly Dictionary<string, long> _versions = new Dictionary<string, long>();
@@ -42,6 +43,8 @@ namespace Burn
             }
 
             _installed = installed;
+            _packageState = installed ? PackageState.Present : PackageState.Absent;
+            _featureState = installed ? FeatureState.Local : FeatureState.Absent;
             this.Calls = new List<string>();
         }
 
@@ -204,10 +207,10 @@ namespace Burn
                 this.Application.OnDetectPackageBegin(package.Key);
                 foreach (string feature in package.Value)
                 {
-                    this.Application.OnDetectMsiFeature(package.Key, feature, _installed ? FeatureState.Local : FeatureState.Absent);
+                    this.Application.OnDetectMsiFeature(package.Key, feature, _featureState);
                 }
 
-                this.Application.OnDetectPackageComplete(package.Key, 0, _installed ? PackageState.Present : PackageState.Absent);
+                this.Application.OnDetectPackageComplete(package.Key, 0, _packageState);
             }
 
             this.Application.OnDetectComplete(0);
@@ -219,24 +222,24 @@ namespace Burn
         /// </summary>
         private void PlanPackages(LaunchAction action)
         {
-            _plannedPackages.Clear();
-            _plannedFeatures.Clear();
+            _plannedActions.Clear();
             bool remove = (LaunchAction.Uninstall == action);
             this.Application.OnPlanBegin(_features.Count);
             foreach (KeyValuePair<string, string[]> package in _features)
             {
                 RequestState requested = remove ? RequestState.Absent : (LaunchAction.Repair == action ? RequestState.Repair : RequestState.Present);
                 this.Application.OnPlanPackageBegin(package.Key, ref requested);
-                _plannedPackages[package.Key] = requested;
 
+                bool featuresChanged = false;
                 foreach (string feature in package.Value)
                 {
                     FeatureState state = remove ? FeatureState.Absent : FeatureState.Local;
                     this.Application.OnPlanMsiFeature(package.Key, feature, ref state);
-                    _plannedFeatures[package.Key + "/" + feature] = state;
+                    featuresChanged |= (state != _featureState);
                 }
 
-                this.Application.OnPlanPackageComplete(package.Key, 0, _installed ? PackageState.Present : PackageState.Absent, requested, this.ActionOf(package.Key), ActionState.None);
+                _plannedActions[package.Key] = this.ActionOf(requested, featuresChanged);
+                this.Application.OnPlanPackageComplete(package.Key, 0, _packageState, requested, _plannedActions[package.Key], ActionState.None);
             }
 
             this.Application.OnPlanComplete(0);
@@ -245,7 +248,7 @@ namespace Burn
         private void ApplyPackages()
         {
             this.Application.OnApplyBegin();
-            string[] changed = _plannedPackages.Keys.Where(id => ActionState.None != this.ActionOf(id)).ToArray();
+            string[] changed = _plannedActions.Where(p => ActionState.None != p.Value).Select(p => p.Key).ToArray();
             for (int i = 0; i < changed.Length; i++)
             {
                 this.Application.OnExecutePackageBegin(changed[i], true);
@@ -259,9 +262,8 @@ namespace Burn
         /// <summary>
         /// What the plan does to a package: install, uninstall, repair, modify its features, or nothing.
         /// </summary>
-        private ActionState ActionOf(string package)
+        private ActionState ActionOf(RequestState requested, bool featuresChanged)
         {
-            RequestState requested = _plannedPackages[package];
             if (RequestState.Repair == requested)
             {
                 return ActionState.Repair;
@@ -272,8 +274,7 @@ namespace Burn
                 return _installed ? ActionState.Uninstall : ActionState.Install;
             }
 
-            FeatureState detected = _installed ? FeatureState.Local : FeatureState.Absent;
-            return _installed && _features[package].Any(f => _plannedFeatures[package + "/" + f] != detected) ? ActionState.Modify : ActionState.None;
+            return (_installed && featuresChanged) ? ActionState.Modify : ActionState.None;
         }
     }
 }
