@@ -159,6 +159,8 @@ namespace BootstrapperApplication.ViewModels
                     this.Subtitle = "";
                     break;
             }
+
+            this.OnPropertyChanged("CloseButton");
         }
 
         private void MainWindowViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -214,11 +214,13 @@ namespace BootstrapperApplication.ViewModels
             {
                 this.CloseButton = Bootstrapper.GetLocString("CloseButtonLoc");
             }
+
+            OnPropertyChanged("CloseButton");
         }
 
         /// <summary>
-        /// CloseButton and RestartButton raise no change notification, so a rebuild triggered here
-        /// updates their values without telling bindings that already read them.
+        /// Rebuilds the texts when the mode changes; BuildStrings announces the relabelled
+        /// CloseButton to bindings that already read it.
         /// </summary>
         private void MainWindowViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
