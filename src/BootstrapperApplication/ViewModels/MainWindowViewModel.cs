@@ -248,12 +248,20 @@ namespace BootstrapperApplication.ViewModels
         }
 
         /// <summary>
-        /// Ends the plan in flight; the install plan, which no screen started, is applied here.
+        /// Ends the plan in flight: a failed plan shows the error screen; the install plan, which no
+        /// screen started, is applied here.
         /// </summary>
         private void PlanComplete(object sender, PlanCompleteEventArgs e)
         {
             _planning = false;
-            if (InstallationMode.Install == this.InstallationMode)
+            if (e.Status < 0)
+            {
+                this.BurnInstallationState = BurnInstallationState.Failed;
+                this.Model.FinalResult = e.Status;
+                ErrorViewModel errorViewModel = new ErrorViewModel(this);
+                this.ShowView(() => new ErrorView(errorViewModel));
+            }
+            else if (InstallationMode.Install == this.InstallationMode)
             {
                 this.ShowView(() => new ProgressView(this.ProgressViewModel));
                 this.ApplyAction();

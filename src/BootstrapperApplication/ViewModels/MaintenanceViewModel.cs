@@ -341,6 +341,12 @@ namespace BootstrapperApplication.ViewModels
                 return;
             }
 
+            // A failed plan is not applied; the main view model shows the error screen.
+            if (e.Status < 0)
+            {
+                return;
+            }
+
             // The view switch is queued to the dispatcher because this event may arrive off the UI
             // thread; apply is started right after without waiting for it.
             this.Model.Bootstrapper.Dispatcher.BeginInvoke(

@@ -359,6 +359,12 @@ namespace BootstrapperApplication.ViewModels
                 return;
             }
 
+            // A failed plan is not applied; the main view model shows the error screen.
+            if (e.Status < 0)
+            {
+                return;
+            }
+
             // The view change is queued on the UI dispatcher, while apply starts at once on the
             // current thread.
             this.Model.Bootstrapper.Dispatcher.BeginInvoke(
