@@ -253,6 +253,7 @@ namespace BootstrapperApplication.Tests
             ErrorViewModel error = new ErrorViewModel(_main);
             Assert.Equal(Bootstrapper.GetLocString("UACRefusedLoc"), error.Title);
             Assert.Equal(Bootstrapper.GetLocString("UACRefusedExitLoc"), error.CloseButton);
+            Assert.Equal(Bootstrapper.GetLocString("RestartOption1Loc"), error.RestartButton);
 
             _main.InstallationMode = InstallationMode.Install;
             Assert.Equal(string.Format(Bootstrapper.GetLocString("InstallFailLoc"), "Audio Driver Suite"), error.Subtitle);

@@ -108,6 +108,7 @@ namespace BootstrapperApplication.ViewModels
             // Set before the switch so UACRefused can replace it with its own exit text; every
             // other mode keeps this one.
             this.CloseButton = BootstrapperApplication.Bootstrapper.GetLocString("CloseButtonLoc");
+            this.RestartButton = BootstrapperApplication.Bootstrapper.GetLocString("RestartOption1Loc");
             switch (this.InstallationMode)
             {
                 case InstallationMode.Install:
