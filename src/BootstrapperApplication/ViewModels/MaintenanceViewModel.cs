@@ -403,7 +403,7 @@ namespace BootstrapperApplication.ViewModels
             {
                 // Error 1602 means the user cancelled; here it is taken as a refused elevation
                 // rather than shown as an error.
-                if (e.ErrorCode == 1602) //operation was canceled by the user - not much to do here...
+                if (e.ErrorCode == (int)WixError.InstallUserExit) //operation was canceled by the user - not much to do here...
                 {
                     this.MainWindowViewModel.UACRefused = true;
                 }

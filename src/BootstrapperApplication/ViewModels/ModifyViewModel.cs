@@ -413,7 +413,7 @@ namespace BootstrapperApplication.ViewModels
             {
                 // 1602 is treated as a refused elevation and only flags it; the finish screen
                 // shows the matching text.
-                if (e.ErrorCode == 1602) //operation was canceled by the user - not much to do here...
+                if (e.ErrorCode == (int)WixError.InstallUserExit) //operation was canceled by the user - not much to do here...
                 {
                     this.MainWindowViewModel.UACRefused = true;
                 }
