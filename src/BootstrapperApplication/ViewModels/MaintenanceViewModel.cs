@@ -362,11 +362,9 @@ namespace BootstrapperApplication.ViewModels
         /// </summary>
         private void SetPackagePlannedState(object sender, PlanPackageBeginEventArgs planPackageBeginEventArgs)
         {
-            string pkgId = planPackageBeginEventArgs.PackageId;
-
             // FirstOrDefault gives null for an id not in the bundle info, and the lines below then
             // throw.
-            PackageInfo pi = this.Model.BundleInfo.Packages.FirstOrDefault(p => p.Id == pkgId);
+            PackageInfo pi = this.Model.BundleInfo.Packages.FirstOrDefault(p => p.Id == planPackageBeginEventArgs.PackageId);
 
             if (InstallationMode.Repair == this.InstallationMode)
             {
@@ -409,10 +407,9 @@ namespace BootstrapperApplication.ViewModels
                 }
                 else
                 {
-                    string errorMessage = e.ErrorMessage;
                     // Any other error shows the engine's message and nothing else, so the action
                     // carries on however the engine decides.
-                    MessageBox.Show(errorMessage);
+                    MessageBox.Show(e.ErrorMessage);
                 }
             }
         }

@@ -384,9 +384,8 @@ namespace BootstrapperApplication.ViewModels
             // uninstall does not update CurrentState here.
             if (InstallationMode.Repair == this.InstallationMode)
             {
-                string pkgId = planPackageBeginEventArgs.PackageId;
                 // An unknown package id gives null and the next line throws.
-                PackageInfo pi = this.Model.BundleInfo.Packages.FirstOrDefault(p => p.Id == pkgId);
+                PackageInfo pi = this.Model.BundleInfo.Packages.FirstOrDefault(p => p.Id == planPackageBeginEventArgs.PackageId);
 
                 planPackageBeginEventArgs.State = pi.FutureState;
             }
@@ -419,8 +418,7 @@ namespace BootstrapperApplication.ViewModels
                 }
                 else
                 {
-                    string errorMessage = e.ErrorMessage;
-                    MessageBox.Show(errorMessage);
+                    MessageBox.Show(e.ErrorMessage);
                 }
             }
         }
