@@ -25,7 +25,7 @@ namespace BootstrapperApplication.ViewModels
             // Hidden and Collapsed both map back to false; only Visible gives true.
             if (value.GetType() == typeof(Visibility))
             {
-                return (((Visibility)value) == System.Windows.Visibility.Visible) ? true : false;
+                return ((Visibility)value) == System.Windows.Visibility.Visible;
             }
 
             return false;
